@@ -13,6 +13,7 @@ using MelteRio.UI;
 namespace MelteRio
 {
 	/// <summary>Контрол заполнения обозначений кабелей через мультивыноски</summary>
+	[MainForm.MainPanel("Заполнение обозначений кабелей через мультивыноски")]
 	public partial class ViewLegendByMultiLeaders : UserControl, MainForm.IMainPanel
 	{
 		private readonly ModelLegendByMultiLeaders model;

@@ -68,8 +68,8 @@ namespace MelteRio.Triangulator
 
             foreach (var triangleContainer in triangleContainers)
             {
-                // The container takes the current shared list, which now includes split parts, and
-                // is filtered with the same center test.
+                // The container takes the current shared list, which now includes split parts; a
+                // triangle whose center is outside the outer outline or inside a hole is dropped.
                 triangleContainer.Triangles.AddRange(this.Triangles);
                 foreach (var triangle in triangleContainer.Triangles.ToList())
                 {
@@ -78,7 +78,7 @@ namespace MelteRio.Triangulator
                     var p2 = new Point(endX, cp.Y);
                     bool isIn = InContour(triangleContainer.Contour, p1, p2);
 
-                    if ((triangleContainer.IsOutSideContour && isIn) || (!triangleContainer.IsOutSideContour && !isIn))
+                    if ((triangleContainer.IsOutSideContour && !isIn) || (!triangleContainer.IsOutSideContour && isIn))
                     {
                         triangleContainer.Triangles.RemoveAll(t => Equals(t, triangle));
                         // Removal here also drops the triangle from the shared result list.

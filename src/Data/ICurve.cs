@@ -1,0 +1,7 @@
+namespace MelteRio.Data
+{
+	/// <summary>Кривая</summary>
+	public interface ICurve
+	{
+	}
+}

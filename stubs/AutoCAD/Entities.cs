@@ -1,0 +1,242 @@
+// Stand-in for AutoCAD's entities (Autodesk.AutoCAD.DatabaseServices): curves, polylines with bulges,
+// texts, multileaders, block references with attributes and dynamic properties, and hatches, in the
+// XY plane, with the members the plug-in reads.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.AutoCAD.Geometry;
+
+namespace Autodesk.AutoCAD.DatabaseServices
+{
+	public abstract class Entity : DBObject
+	{
+		public string Layer { get; set; } = "0";
+		public Colors.Color Color { get; set; }
+		public virtual Extents3d GeometricExtents => throw new NotSupportedException("eInvalidExtents");
+		public Plane GetPlane() => new Plane(Point3d.Origin, Vector3d.ZAxis);
+	}
+
+	public abstract class Curve : Entity { }
+
+	public class Line : Curve
+	{
+		public Line(Point3d start, Point3d end) { StartPoint = start; EndPoint = end; }
+		public Point3d StartPoint { get; set; }
+		public Point3d EndPoint { get; set; }
+		public override Extents3d GeometricExtents => Extents3d.Of(new[] { StartPoint, EndPoint });
+	}
+
+	/// <summary>Runs counter-clockwise about its normal from StartAngle to EndAngle.</summary>
+	public class Arc : Curve
+	{
+		private double startAngle, endAngle;
+
+		public Arc(Point3d center, Vector3d normal, double radius, double startAngle, double endAngle)
+		{
+			Center = center; Normal = normal; Radius = radius; StartAngle = startAngle; EndAngle = endAngle;
+		}
+		public Point3d Center { get; set; }
+		public Vector3d Normal { get; set; }
+		public double Radius { get; set; }
+		public double StartAngle { get => startAngle; set => startAngle = Normalize(value); }
+		public double EndAngle { get => endAngle; set => endAngle = Normalize(value); }
+		public double TotalAngle => EndAngle > StartAngle ? EndAngle - StartAngle : EndAngle - StartAngle + 2 * Math.PI;
+		public double Length => Radius * TotalAngle;
+		public Point3d StartPoint => PointAt(StartAngle);
+		public Point3d EndPoint => PointAt(EndAngle);
+		public Point3d GetPointAtDist(double distance) => PointAt(StartAngle + distance / Radius);
+
+		private Point3d PointAt(double angle)
+		{
+			using (var plane = new Plane(Center, Normal))
+				return new Point3d(plane, new Point2d(Radius * Math.Cos(angle), Radius * Math.Sin(angle)));
+		}
+
+		internal static double Normalize(double angle)
+		{
+			angle %= 2 * Math.PI;
+			return angle < 0 ? angle + 2 * Math.PI : angle;
+		}
+	}
+
+	public class Circle : Curve
+	{
+		public Circle(Point3d center, Vector3d normal, double radius) { Center = center; Normal = normal; Radius = radius; }
+		public Point3d Center { get; set; }
+		public Vector3d Normal { get; set; }
+		public double Radius { get; set; }
+		public override Extents3d GeometricExtents => Extents3d.Of(new[] { Center + new Vector3d(-Radius, -Radius, 0), Center + new Vector3d(Radius, Radius, 0) });
+	}
+
+	public class Ellipse : Curve
+	{
+		public Ellipse(Point3d center, Vector3d unitNormal, Vector3d majorAxis, double radiusRatio, double startAngle, double endAngle)
+		{
+			Center = center; Normal = unitNormal; MajorAxis = majorAxis; RadiusRatio = radiusRatio;
+			StartParam = startAngle; EndParam = endAngle;
+		}
+		public Point3d Center { get; }
+		public Vector3d Normal { get; }
+		public Vector3d MajorAxis { get; }
+		public double RadiusRatio { get; }
+		public double StartParam { get; set; }
+		public double EndParam { get; set; }
+	}
+
+	public class Spline : Curve
+	{
+		public Spline(Point3dCollection fitPoints, Vector3d startTangent, Vector3d endTangent, int order, double fitTolerance)
+		{
+			FitPoints = fitPoints.ToList();
+		}
+		public Spline(int degree, bool rational, bool closed, bool periodic, Point3dCollection controlPoints, DoubleCollection knots, DoubleCollection weights, double controlPointTolerance, double knotTolerance)
+		{
+			ControlPoints = controlPoints.ToList();
+		}
+		internal List<Point3d> FitPoints { get; }
+		internal List<Point3d> ControlPoints { get; }
+	}
+
+	public enum SegmentType { Line, Arc, Coincident, Point, Empty }
+
+	/// <summary>Vertices with bulges: a bulge b is tan of a quarter of the arc's angle, counter-clockwise when positive.</summary>
+	public class Polyline : Curve
+	{
+		private readonly List<(Point2d Vertex, double Bulge)> vertices = new List<(Point2d, double)>();
+
+		public int NumberOfVertices => vertices.Count;
+		public bool Closed { get; set; }
+
+		public void AddVertexAt(int index, Point2d point, double bulge, double startWidth, double endWidth) =>
+			vertices.Insert(index, (point, bulge));
+
+		public Point3d GetPoint3dAt(int index) => new Point3d(vertices[index].Vertex.X, vertices[index].Vertex.Y, 0);
+
+		public SegmentType GetSegmentType(int index)
+		{
+			if (vertices.Count == 1) return SegmentType.Point;
+			if (index == vertices.Count - 1 && !Closed) return SegmentType.Empty;
+			var end = GetPoint3dAt((index + 1) % vertices.Count);
+			if (GetPoint3dAt(index).DistanceTo(end) < 1e-10) return SegmentType.Coincident;
+			return vertices[index].Bulge == 0 ? SegmentType.Line : SegmentType.Arc;
+		}
+
+		public LineSegment3d GetLineSegmentAt(int index) => new LineSegment3d(GetPoint3dAt(index), GetPoint3dAt((index + 1) % vertices.Count));
+
+		/// <summary>The arc of a segment, counter-clockwise about +Z: a clockwise segment runs from its end to its start.</summary>
+		public CircularArc3d GetArcSegmentAt(int index)
+		{
+			Point3d start = GetPoint3dAt(index), end = GetPoint3dAt((index + 1) % vertices.Count);
+			var bulge = vertices[index].Bulge;
+			var chord = start.GetVectorTo(end);
+			var offset = (1 - bulge * bulge) / (4 * bulge);
+			var center = new Point3d((start.X + end.X) / 2 - chord.Y * offset, (start.Y + end.Y) / 2 + chord.X * offset, 0);
+			if (bulge < 0) (start, end) = (end, start);
+			var startAngle = Math.Atan2(start.Y - center.Y, start.X - center.X);
+			var sweep = 4 * Math.Atan(Math.Abs(bulge));
+			return new CircularArc3d(center, Vector3d.ZAxis, Vector3d.XAxis, center.DistanceTo(start), startAngle, startAngle + sweep);
+		}
+
+		public override Extents3d GeometricExtents => Extents3d.Of(Enumerable.Range(0, vertices.Count).Select(GetPoint3dAt));
+	}
+
+	public enum ColumnType { NoColumns, StaticColumns, DynamicColumns }
+
+	/// <summary>A text box whose top left corner is Location.</summary>
+	public class MText : Entity
+	{
+		public string Contents { get; set; } = "";
+		public Point3d Location { get; set; }
+		public double Width { get; set; }
+		public double Height { get; set; }
+		public ColumnType ColumnType { get; set; }
+		public override Extents3d GeometricExtents =>
+			Extents3d.Of(new[] { Location, Location + new Vector3d(Width, -Height, 0) });
+	}
+
+	public class MLeader : Entity
+	{
+		private readonly List<Point3d> leaderPoints = new List<Point3d>();
+		public MText MText { get; set; }
+		public int AddLeaderLine(Point3d point)
+		{
+			leaderPoints.Add(point);
+			return leaderPoints.Count - 1;
+		}
+		public override Extents3d GeometricExtents =>
+			Extents3d.Of(leaderPoints.Concat(MText == null ? new Point3d[0] : new[] { MText.GeometricExtents.MinPoint, MText.GeometricExtents.MaxPoint }));
+	}
+
+	public class BlockReference : Entity
+	{
+		public BlockReference(Point3d position, ObjectId blockTableRecord)
+		{
+			Position = position;
+			BlockTableRecord = blockTableRecord;
+			AttributeCollection = new AttributeCollection(this);
+		}
+		public Point3d Position { get; set; }
+		public ObjectId BlockTableRecord { get; internal set; }
+		public AttributeCollection AttributeCollection { get; }
+		public DynamicBlockReferencePropertyCollection DynamicBlockReferencePropertyCollection { get; } = new DynamicBlockReferencePropertyCollection();
+	}
+
+	public class AttributeReference : Entity
+	{
+		public string Tag { get; set; }
+		public string TextString { get; set; }
+	}
+
+	public class AttributeCollection : IEnumerable<ObjectId>
+	{
+		private readonly BlockReference owner;
+		private readonly List<ObjectId> ids = new List<ObjectId>();
+		internal AttributeCollection(BlockReference owner) { this.owner = owner; }
+		public ObjectId AppendAttribute(AttributeReference attribute)
+		{
+			ids.Add(owner.Database.Add(attribute, owner.ObjectId));
+			return ids.Last();
+		}
+		public IEnumerator<ObjectId> GetEnumerator() => ids.GetEnumerator();
+		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+	}
+
+	public class DynamicBlockReferenceProperty
+	{
+		public DynamicBlockReferenceProperty(string propertyName, object value) { PropertyName = propertyName; Value = value; }
+		public string PropertyName { get; }
+		public object Value { get; set; }
+	}
+
+	/// <summary>Add is the stand-in's own: it has no block editor to define a dynamic block's parameters.</summary>
+	public class DynamicBlockReferencePropertyCollection : List<DynamicBlockReferenceProperty> { }
+
+	public enum HatchLoopTypes { Default = 0, External = 1, Polyline = 2 }
+
+	public struct BulgeVertex
+	{
+		public BulgeVertex(Point2d vertex, double bulge) { Vertex = vertex; Bulge = bulge; }
+		public Point2d Vertex { get; }
+		public double Bulge { get; }
+	}
+
+	public class BulgeVertexCollection : List<BulgeVertex> { }
+
+	public class HatchLoop
+	{
+		internal HatchLoop(BulgeVertexCollection polyline, Curve2dCollection curves) { Polyline = polyline; Curves = curves; }
+		public bool IsPolyline => Polyline != null;
+		public BulgeVertexCollection Polyline { get; }
+		public Curve2dCollection Curves { get; }
+	}
+
+	public class Hatch : Entity
+	{
+		private readonly List<HatchLoop> loops = new List<HatchLoop>();
+		public int NumberOfLoops => loops.Count;
+		public HatchLoop GetLoopAt(int index) => loops[index];
+		public void AppendLoop(HatchLoopTypes loopType, BulgeVertexCollection vertices) => loops.Add(new HatchLoop(vertices, null));
+		public void AppendLoop(HatchLoopTypes loopType, Curve2dCollection edges, IntegerCollection edgeTypes) => loops.Add(new HatchLoop(null, edges));
+	}
+}
