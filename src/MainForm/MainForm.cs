@@ -30,7 +30,7 @@ namespace MelteRio.MainForm
 			StartPosition = FormStartPosition.CenterScreen;
 
 			lbPanels.Dock = DockStyle.Left;
-			lbPanels.Width = 240;
+			lbPanels.Width = 330;
 			lbPanels.BackColor = Color.FromArgb(40, 40, 40);
 			lbPanels.ForeColor = Color.Gainsboro;
 			lbPanels.BorderStyle = BorderStyle.None;

@@ -23,10 +23,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		public override int GetHashCode() => value.GetHashCode();
 		public static bool operator ==(ObjectId a, ObjectId b) => a.Equals(b);
 		public static bool operator !=(ObjectId a, ObjectId b) => !a.Equals(b);
-		public override string ToString() => "(" + value + ")";
 	}
 
-	public enum OpenMode { ForRead, ForWrite, ForNotify }
+	public enum OpenMode { ForRead, ForWrite }
 
 	public class ObjectIdCollection : IEnumerable<ObjectId>, IDisposable
 	{

@@ -22,9 +22,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
 	public class Line : Curve
 	{
 		public Line(Point3d start, Point3d end) { StartPoint = start; EndPoint = end; }
-		public Point3d StartPoint { get; set; }
-		public Point3d EndPoint { get; set; }
-		public override Extents3d GeometricExtents => Extents3d.Of(new[] { StartPoint, EndPoint });
+		public Point3d StartPoint { get; }
+		public Point3d EndPoint { get; }
 	}
 
 	/// <summary>Runs counter-clockwise about its normal from StartAngle to EndAngle.</summary>
@@ -62,40 +61,24 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
 	public class Circle : Curve
 	{
-		public Circle(Point3d center, Vector3d normal, double radius) { Center = center; Normal = normal; Radius = radius; }
-		public Point3d Center { get; set; }
-		public Vector3d Normal { get; set; }
-		public double Radius { get; set; }
-		public override Extents3d GeometricExtents => Extents3d.Of(new[] { Center + new Vector3d(-Radius, -Radius, 0), Center + new Vector3d(Radius, Radius, 0) });
+		public Circle(Point3d center, Vector3d normal, double radius) { }
 	}
 
 	public class Ellipse : Curve
 	{
 		public Ellipse(Point3d center, Vector3d unitNormal, Vector3d majorAxis, double radiusRatio, double startAngle, double endAngle)
 		{
-			Center = center; Normal = unitNormal; MajorAxis = majorAxis; RadiusRatio = radiusRatio;
-			StartParam = startAngle; EndParam = endAngle;
+			StartParam = startAngle;
+			EndParam = endAngle;
 		}
-		public Point3d Center { get; }
-		public Vector3d Normal { get; }
-		public Vector3d MajorAxis { get; }
-		public double RadiusRatio { get; }
 		public double StartParam { get; set; }
 		public double EndParam { get; set; }
 	}
 
 	public class Spline : Curve
 	{
-		public Spline(Point3dCollection fitPoints, Vector3d startTangent, Vector3d endTangent, int order, double fitTolerance)
-		{
-			FitPoints = fitPoints.ToList();
-		}
-		public Spline(int degree, bool rational, bool closed, bool periodic, Point3dCollection controlPoints, DoubleCollection knots, DoubleCollection weights, double controlPointTolerance, double knotTolerance)
-		{
-			ControlPoints = controlPoints.ToList();
-		}
-		internal List<Point3d> FitPoints { get; }
-		internal List<Point3d> ControlPoints { get; }
+		public Spline(Point3dCollection fitPoints, Vector3d startTangent, Vector3d endTangent, int order, double fitTolerance) { }
+		public Spline(int degree, bool rational, bool closed, bool periodic, Point3dCollection controlPoints, DoubleCollection knots, DoubleCollection weights, double controlPointTolerance, double knotTolerance) { }
 	}
 
 	public enum SegmentType { Line, Arc, Coincident, Point, Empty }

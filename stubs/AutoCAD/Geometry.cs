@@ -32,7 +32,6 @@ namespace Autodesk.AutoCAD.Geometry
 		public Vector3d GetVectorTo(Point3d p) => new Vector3d(p.X - X, p.Y - Y, p.Z - Z);
 		public double DistanceTo(Point3d p) => GetVectorTo(p).Length;
 		public static Point3d operator +(Point3d p, Vector3d v) => new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
-		public override string ToString() => $"({X},{Y},{Z})";
 	}
 
 	public struct Vector3d
