@@ -31,7 +31,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 	{
 		private readonly List<ObjectId> ids = new List<ObjectId>();
 		public int Count => ids.Count;
-		public ObjectId this[int index] => ids[index];
 		public int Add(ObjectId id) { ids.Add(id); return ids.Count - 1; }
 		public IEnumerator<ObjectId> GetEnumerator() => ids.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

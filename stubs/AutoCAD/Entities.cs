@@ -155,11 +155,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
 	{
 		public BlockReference(Point3d position, ObjectId blockTableRecord)
 		{
-			Position = position;
 			BlockTableRecord = blockTableRecord;
 			AttributeCollection = new AttributeCollection(this);
 		}
-		public Point3d Position { get; set; }
 		public ObjectId BlockTableRecord { get; internal set; }
 		public AttributeCollection AttributeCollection { get; }
 		public DynamicBlockReferencePropertyCollection DynamicBlockReferencePropertyCollection { get; } = new DynamicBlockReferencePropertyCollection();

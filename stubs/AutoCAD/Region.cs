@@ -117,7 +117,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
 		public override Extents3d GeometricExtents => Extents3d.Of(Outline());
 
-		public Entity GetTransformedCopy(Matrix3d transform) => new Region { Edges = Edges.Select(e => e.Transformed(transform)).ToList(), Layer = Layer };
+		public Entity GetTransformedCopy(Matrix3d transform) => new Region { Edges = Edges.Select(e => e.Transformed(transform)).ToList() };
 
 		public void TransformBy(Matrix3d transform) => Edges = Edges.Select(e => e.Transformed(transform)).ToList();
 
