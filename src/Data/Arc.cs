@@ -21,6 +21,7 @@ namespace MelteRio.Data
 		/// </summary>
 		public double NormalX { get; set; }
 		public double NormalY { get; set; }
+		public double NormalZ { get; set; }
 
 		/// <summary>
 		///     Радиус
@@ -47,7 +48,8 @@ namespace MelteRio.Data
 				StartAngle = arc.StartAngle,
 				EndAngle = arc.EndAngle,
 				NormalX = arc.Normal.X,
-				NormalY = arc.Normal.Y
+				NormalY = arc.Normal.Y,
+				NormalZ = arc.Normal.Z
 			};
 			return _this;
 		}
@@ -55,7 +57,7 @@ namespace MelteRio.Data
 		public Autodesk.AutoCAD.DatabaseServices.Arc ToAutoCAD()
 		{
 			var center = new Point3d(CenterX, CenterY, 0);
-			var plane = new Vector3d(NormalX, NormalY, 0);
+			var plane = new Vector3d(NormalX, NormalY, NormalZ);
 			var ac = new Autodesk.AutoCAD.DatabaseServices.Arc(center, plane, Radius, StartAngle, EndAngle);
 			return ac;
 		}

@@ -18,8 +18,8 @@ namespace MelteRio.Services
     public static class ContourService
     {
         /// <summary>
-        /// Each loop becomes one list. Every edge met through a vertex adds its points minus the
-        /// first, so an edge shared by two vertices of the loop is added twice.
+        /// Each loop becomes one list. Every edge of the loop, in loop order, adds its points minus
+        /// the first, turned to run on from the previous end point.
         /// </summary>
         public static List<List<Point3d>> GetContour2(this Region region)
         {
@@ -31,16 +31,17 @@ namespace MelteRio.Services
                 foreach (var loop in face.Loops)
                 {
                     var points = new List<Point3d>();
-                    foreach (var vert in loop.Vertices)
+                    foreach (var edge in loop.Edges)
                     {
-                        foreach (var edge in vert.Edges)
+                        var pointsEdge = GetPoints(edge.Curve);
+                        if (points.Any() && !IsEquals(points.Last(), pointsEdge[0]))
                         {
-                            var pointsEdge = GetPoints(edge.Curve);
-                            // Dropping index 0 assumes it repeats the previous end point. An edge
-                            // that yields no points makes GetRange throw, because the count
-                            // becomes -1.
-                            points.AddRange(pointsEdge.GetRange(1, pointsEdge.Count - 1));
+                            pointsEdge.Reverse();
                         }
+                        // Dropping index 0 assumes it repeats the previous end point. An edge
+                        // that yields no points makes GetRange throw, because the count
+                        // becomes -1.
+                        points.AddRange(pointsEdge.GetRange(1, pointsEdge.Count - 1));
                     }
 
                     countours.Add(points);
@@ -181,7 +182,7 @@ namespace MelteRio.Services
                     using (var arc = poly.GetArcSegmentAt(i))
                     {
                         var a = arc.ToArc();
-                        var pp = a.ToPoints();
+                        var pp = a.ToPoints(false);
                         if (i == 0)
                         {
                             points.Add(pp[0]);
@@ -238,7 +239,7 @@ namespace MelteRio.Services
                     if (loop.IsPolyline)
                     {
 
-                        using (var poly = new Polyline())
+                        using (var poly = new Polyline { Closed = true })
                         {
 
                             for (int j = 0; j < loop.Polyline.Count; j++)
@@ -264,6 +265,7 @@ namespace MelteRio.Services
                         for (int j = 0; j < loop.Curves.Count; j++)
                         {
                             Curve2d cv = loop.Curves[j];
+                            var skip = j == 0 ? 0 : 1;
                             if (cv is LineSegment2d line)
                             {
 
@@ -275,13 +277,13 @@ namespace MelteRio.Services
                             }
                             else if (cv is CircularArc2d circle)
                             {
-                                // Full circles and near-zero sweeps (under 1e-5 rad) add no points
-                                // to the list.
+                                // Full circles and near-zero sweeps (under 1e-5 rad) add the whole
+                                // circle.
                                 if (circle.IsClosed() || Math.Abs(circle.EndAngle - circle.StartAngle) < 1e-5)
                                 {
                                     using (var cr = new Circle(new Point3d(plane, circle.Center), plane.Normal, circle.Radius))
                                     {
-
+                                        l.AddRange(cr.GetPoints().Skip(skip));
                                     }
                                 }
                                 else
@@ -318,12 +320,11 @@ namespace MelteRio.Services
                             }
                             else if (cv is EllipticalArc2d elips)
                             {
-                                // Elliptical and spline edges are built but add no points to the
-                                // list.
                                 using (var el = new Ellipse(new Point3d(plane, elips.Center), plane.Normal, new Vector3d(plane, elips.MajorAxis) * elips.MajorRadius, elips.MinorRadius / elips.MajorRadius, elips.StartAngle, elips.EndAngle))
                                 {
                                     el.GetType().InvokeMember("StartParam", BindingFlags.SetProperty, null, el, new object[] { elips.StartAngle });
                                     el.GetType().InvokeMember("EndParam", BindingFlags.SetProperty, null, el, new object[] {elips.EndAngle });
+                                    l.AddRange(el.GetPoints().Skip(skip));
                                 }
 
                             }
@@ -346,6 +347,7 @@ namespace MelteRio.Services
                                           fitData.Degree,
                                           fitData.FitTolerance.EqualPoint))
                                         {
+                                            l.AddRange(nurbs.GetPoints().Skip(skip));
                                         }
                                     }
                                 }
@@ -379,6 +381,7 @@ namespace MelteRio.Services
                                             data.Knots.Tolerance
                                             ))
                                         {
+                                            l.AddRange(nurbs.GetPoints().Skip(skip));
                                         }
                                     }
                                 }
@@ -422,7 +425,7 @@ namespace MelteRio.Services
         }
 
         /// <summary>
-        /// Only Line and Arc give points. Any other curve returns an empty list.
+        /// A Line gives its two end points, any other curve is sampled by ToPoints.
         /// </summary>
         public static List<Point3d> GetPoints(this Autodesk.AutoCAD.DatabaseServices.Curve cv)
         {
@@ -432,9 +435,9 @@ namespace MelteRio.Services
                 points.Add(l.StartPoint);
                 points.Add(l.EndPoint);
             }
-            else if (cv is Autodesk.AutoCAD.DatabaseServices.Arc a)
+            else if (cv != null)
             {
-                var pp = a.ToPoints(false);
+                var pp = cv.ToPoints(false);
                 points.AddRange(pp);
             }
             return points;
@@ -474,15 +477,16 @@ namespace MelteRio.Services
         /// Samples at least four evenly spaced distances, about one per drawing unit. For example,
         /// length 10.5 gives 11 samples at i*10.5/10.5, plus the end point.
         /// </summary>
-        public static List<Point3d> ToPoints(this Autodesk.AutoCAD.DatabaseServices.Arc arc, bool? isClockWise = null)
+        public static List<Point3d> ToPoints(this Autodesk.AutoCAD.DatabaseServices.Curve arc, bool? isClockWise = null)
         {
             var points = new List<Point3d>();
+            var length = arc.GetDistanceAtParameter(arc.EndParam);
             // maxCount stays fractional. With length 2 it is 4, so the samples fall at 0, 0.5, 1
             // and 1.5.
-            var maxCount = Math.Max(arc.Length, 4);
+            var maxCount = Math.Max(length, 4);
             for (int i = 0; i < maxCount; i++)
             {
-                var len = i * arc.Length / maxCount;
+                var len = i * length / maxCount;
                 var pp = arc.GetPointAtDist(len);
                 points.Add(pp);
             }

@@ -58,7 +58,7 @@ namespace MelteRio.Services
 				var UAxis = (Vector2d)propertyInfo.GetValue(areaProps, new object[] { 0 });
 				var VAxis = (Vector2d)propertyInfo.GetValue(areaProps, new object[] { 1 });
 
-				section.GeometryParameters.AngleAxes = System.Math.Acos(UAxis.X);
+				section.GeometryParameters.AngleAxes = System.Math.Atan2(UAxis.Y, UAxis.X);
 				section.GeometryParameters.LineU = new Line { X1 = -UAxis.X, X2 = UAxis.X, Y1 = -UAxis.Y, Y2 = UAxis.Y };
 				section.GeometryParameters.LineV = new Line { X1 = -VAxis.X, X2 = VAxis.X, Y1 = -VAxis.Y, Y2 = VAxis.Y };
 			}

@@ -17,13 +17,40 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		public Plane GetPlane() => new Plane(Point3d.Origin, Vector3d.ZAxis);
 	}
 
-	public abstract class Curve : Entity { }
+	/// <summary>Runs through PointAt from StartParam to EndParam; distances along it are summed over 4096 even steps.</summary>
+	public abstract class Curve : Entity
+	{
+		private const int Steps = 4096;
+		public virtual double StartParam { get; set; }
+		public virtual double EndParam { get; set; }
+		public virtual Point3d EndPoint => PointAt(EndParam);
+		internal virtual Point3d PointAt(double param) => throw new NotSupportedException();
+
+		public virtual double GetDistanceAtParameter(double param)
+		{
+			var step = (param - StartParam) / Steps;
+			return Enumerable.Range(0, Steps).Sum(i => PointAt(StartParam + i * step).DistanceTo(PointAt(StartParam + (i + 1) * step)));
+		}
+
+		public virtual Point3d GetPointAtDist(double distance)
+		{
+			var step = (EndParam - StartParam) / Steps;
+			for (int i = 0; i < Steps; i++)
+			{
+				var param = StartParam + i * step;
+				var length = PointAt(param).DistanceTo(PointAt(param + step));
+				if (distance <= length) return PointAt(param + step * distance / length);
+				distance -= length;
+			}
+			return EndPoint;
+		}
+	}
 
 	public class Line : Curve
 	{
 		public Line(Point3d start, Point3d end) { StartPoint = start; EndPoint = end; }
 		public Point3d StartPoint { get; }
-		public Point3d EndPoint { get; }
+		public override Point3d EndPoint { get; }
 	}
 
 	/// <summary>Runs counter-clockwise about its normal from StartAngle to EndAngle.</summary>
@@ -41,12 +68,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		public double StartAngle { get => startAngle; set => startAngle = Normalize(value); }
 		public double EndAngle { get => endAngle; set => endAngle = Normalize(value); }
 		public double TotalAngle => EndAngle > StartAngle ? EndAngle - StartAngle : EndAngle - StartAngle + 2 * Math.PI;
-		public double Length => Radius * TotalAngle;
+		public override double StartParam => StartAngle;
+		public override double EndParam => StartAngle + TotalAngle;
 		public Point3d StartPoint => PointAt(StartAngle);
-		public Point3d EndPoint => PointAt(EndAngle);
-		public Point3d GetPointAtDist(double distance) => PointAt(StartAngle + distance / Radius);
+		public override Point3d EndPoint => PointAt(EndAngle);
+		public override double GetDistanceAtParameter(double param) => Radius * (param - StartAngle);
+		public override Point3d GetPointAtDist(double distance) => PointAt(StartAngle + distance / Radius);
 
-		private Point3d PointAt(double angle)
+		internal override Point3d PointAt(double angle)
 		{
 			using (var plane = new Plane(Center, Normal))
 				return new Point3d(plane, new Point2d(Radius * Math.Cos(angle), Radius * Math.Sin(angle)));
@@ -59,26 +88,86 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		}
 	}
 
+	/// <summary>A whole circle: its parameter is the angle, as on an arc.</summary>
 	public class Circle : Curve
 	{
-		public Circle(Point3d center, Vector3d normal, double radius) { }
+		private readonly Arc arc;
+		public Circle(Point3d center, Vector3d normal, double radius) { arc = new Arc(center, normal, radius, 0, 0); EndParam = 2 * Math.PI; }
+		internal override Point3d PointAt(double angle) => arc.PointAt(angle);
 	}
 
+	/// <summary>The point at parameter t is Center + MajorAxis·cos t + (normal × MajorAxis)·ratio·sin t.</summary>
 	public class Ellipse : Curve
 	{
+		private readonly Point3d center;
+		private readonly Vector3d majorAxis, minorAxis;
+
 		public Ellipse(Point3d center, Vector3d unitNormal, Vector3d majorAxis, double radiusRatio, double startAngle, double endAngle)
 		{
+			this.center = center;
+			this.majorAxis = majorAxis;
+			minorAxis = unitNormal.CrossProduct(majorAxis) * radiusRatio;
 			StartParam = startAngle;
 			EndParam = endAngle;
 		}
-		public double StartParam { get; set; }
-		public double EndParam { get; set; }
+
+		internal override Point3d PointAt(double param) => center + majorAxis * Math.Cos(param) + minorAxis * Math.Sin(param);
 	}
 
+	/// <summary>
+	/// A NURBS curve evaluated by de Boor's algorithm. Fit points are joined by cubic pieces, each leaving a point along
+	/// the chord between its neighbours (or along the end tangent given, at the ends).
+	/// </summary>
 	public class Spline : Curve
 	{
-		public Spline(Point3dCollection fitPoints, Vector3d startTangent, Vector3d endTangent, int order, double fitTolerance) { }
-		public Spline(int degree, bool rational, bool closed, bool periodic, Point3dCollection controlPoints, DoubleCollection knots, DoubleCollection weights, double controlPointTolerance, double knotTolerance) { }
+		private readonly int degree;
+		private readonly List<Point3d> controlPoints;
+		private readonly List<double> knots, weights;
+
+		public Spline(Point3dCollection fitPoints, Vector3d startTangent, Vector3d endTangent, int order, double fitTolerance)
+		{
+			var last = fitPoints.Count - 1;
+			Vector3d Along(Vector3d given, Vector3d chord) => given.Length > 0 ? given.GetNormal() * chord.Length : chord;
+			var tangents = Enumerable.Range(0, last + 1).Select(i =>
+				i == 0 ? Along(startTangent, fitPoints[0].GetVectorTo(fitPoints[1])) :
+				i == last ? Along(endTangent, fitPoints[last - 1].GetVectorTo(fitPoints[last])) :
+				fitPoints[i - 1].GetVectorTo(fitPoints[i + 1]) * 0.5).ToList();
+			degree = 3;
+			controlPoints = new List<Point3d> { fitPoints[0] };
+			knots = new List<double> { 0, 0, 0, 0 };
+			for (int i = 0; i < last; i++)
+			{
+				controlPoints.AddRange(new[] { fitPoints[i] + tangents[i] * (1.0 / 3), fitPoints[i + 1] + tangents[i + 1] * (-1.0 / 3), fitPoints[i + 1] });
+				knots.AddRange(Enumerable.Repeat(i + 1.0, i + 1 < last ? 3 : 4));
+			}
+			weights = controlPoints.Select(p => 1.0).ToList();
+			EndParam = last;
+		}
+
+		public Spline(int degree, bool rational, bool closed, bool periodic, Point3dCollection controlPoints, DoubleCollection knots, DoubleCollection weights, double controlPointTolerance, double knotTolerance)
+		{
+			this.degree = degree;
+			this.controlPoints = controlPoints;
+			this.knots = knots;
+			this.weights = rational ? weights : controlPoints.Select(p => 1.0).ToList();
+			StartParam = knots[degree];
+			EndParam = knots[controlPoints.Count];
+		}
+
+		internal override Point3d PointAt(double param)
+		{
+			var span = Math.Max(degree, Math.Min(controlPoints.Count - 1, knots.FindLastIndex(k => k <= param)));
+			var d = Enumerable.Range(span - degree, degree + 1)
+				.Select(i => (Point: new Vector3d(controlPoints[i].X, controlPoints[i].Y, controlPoints[i].Z) * weights[i], Weight: weights[i])).ToArray();
+			for (int r = 1; r <= degree; r++)
+				for (int j = degree; j >= r; j--)
+				{
+					var i = span - degree + j;
+					var a = (param - knots[i]) / (knots[i + degree - r + 1] - knots[i]);
+					d[j] = (d[j - 1].Point * (1 - a) + d[j].Point * a, d[j - 1].Weight * (1 - a) + d[j].Weight * a);
+				}
+			return Point3d.Origin + d[degree].Point * (1 / d[degree].Weight);
+		}
 	}
 
 	public enum SegmentType { Line, Arc, Coincident, Point, Empty }
@@ -107,7 +196,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
 		public LineSegment3d GetLineSegmentAt(int index) => new LineSegment3d(GetPoint3dAt(index), GetPoint3dAt((index + 1) % vertices.Count));
 
-		/// <summary>The arc of a segment, counter-clockwise about +Z: a clockwise segment runs from its end to its start.</summary>
+		/// <summary>The arc of a segment from vertex index to the next, counter-clockwise about +Z, or about −Z when the bulge is negative.</summary>
 		public CircularArc3d GetArcSegmentAt(int index)
 		{
 			Point3d start = GetPoint3dAt(index), end = GetPoint3dAt((index + 1) % vertices.Count);
@@ -115,10 +204,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
 			var chord = start.GetVectorTo(end);
 			var offset = (1 - bulge * bulge) / (4 * bulge);
 			var center = new Point3d((start.X + end.X) / 2 - chord.Y * offset, (start.Y + end.Y) / 2 + chord.X * offset, 0);
-			if (bulge < 0) (start, end) = (end, start);
-			var startAngle = Math.Atan2(start.Y - center.Y, start.X - center.X);
-			var sweep = 4 * Math.Atan(Math.Abs(bulge));
-			return new CircularArc3d(center, Vector3d.ZAxis, Vector3d.XAxis, center.DistanceTo(start), startAngle, startAngle + sweep);
+			using (var plane = new Plane(center, new Vector3d(0, 0, Math.Sign(bulge))))
+			{
+				var startAngle = center.GetVectorTo(start).AngleOnPlane(plane);
+				var sweep = 4 * Math.Atan(Math.Abs(bulge));
+				return new CircularArc3d(center, plane.Normal, plane.XAxis, center.DistanceTo(start), startAngle, startAngle + sweep);
+			}
 		}
 
 		public override Extents3d GeometricExtents => Extents3d.Of(Enumerable.Range(0, vertices.Count).Select(GetPoint3dAt));

@@ -102,9 +102,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
 				var line = poly.GetLineSegmentAt(i);
 				return new RegionEdge { Start = line.StartPoint, End = line.EndPoint };
 			}
-			var arc = poly.GetArcSegmentAt(i).ToArcEntity();
-			var edge = new RegionEdge { Start = arc.StartPoint, End = arc.EndPoint, Center = arc.Center, Radius = arc.Radius, CounterClockwise = true };
-			return edge.Start.DistanceTo(poly.GetPoint3dAt(i)) < 1e-8 ? edge : edge.Reversed();
+			var segment = poly.GetArcSegmentAt(i);
+			var arc = segment.ToArcEntity();
+			return new RegionEdge { Start = arc.StartPoint, End = arc.EndPoint, Center = arc.Center, Radius = arc.Radius, CounterClockwise = segment.Normal.Z > 0 };
 		}
 
 		/// <summary>The edges as lines and arcs, in loop order.</summary>
@@ -184,16 +184,9 @@ namespace Autodesk.AutoCAD.BoundaryRepresentation
 	{
 		internal BoundaryLoop(List<RegionEdge> edges)
 		{
-			var all = edges.Select(e => new Edge(e)).ToList();
-			Vertices = all.Select((e, i) => new Vertex(new[] { all[(i + all.Count - 1) % all.Count], e })).ToList();
+			Edges = edges.Select(e => new Edge(e)).ToList();
 		}
-		public IEnumerable<Vertex> Vertices { get; }
-	}
-
-	/// <summary>A loop vertex with the two edges that meet at it: the one ending there, then the one starting there.</summary>
-	public class Vertex
-	{
-		internal Vertex(IEnumerable<Edge> edges) { Edges = edges; }
+		/// <summary>The loop's edges in loop order; an arc's curve runs counter-clockwise, whichever way the loop runs.</summary>
 		public IEnumerable<Edge> Edges { get; }
 	}
 

@@ -52,6 +52,10 @@ namespace MelteRio.Tests
 			Assert.Equal(jx / 65, g.WxTop, 3);
 			Assert.Equal(jx / 35, g.WxBottom, 3);
 			Assert.Equal(jy / 15, g.WyLeft, 3);
+
+			var mirrored = Outline((0, 0), (0, 100), (-10, 100), (-10, 10), (-60, 10), (-60, 0)).GetSection().GeometryParameters;
+			Assert.Equal(-g.AngleAxes, mirrored.AngleAxes, 6);
+			Assert.Equal(Math.Atan2(mirrored.LineU.Y2, mirrored.LineU.X2), mirrored.AngleAxes, 6);
 		}
 	}
 }

@@ -59,11 +59,12 @@ namespace MelteRio.Tests
 		[Fact]
 		public void DataArcGoesBackToTheSameAutoCADArc()
 		{
-			var arc = new Autodesk.AutoCAD.DatabaseServices.Arc(new Autodesk.AutoCAD.Geometry.Point3d(3, 4, 0), Autodesk.AutoCAD.Geometry.Vector3d.ZAxis, 5, 0.5, 2);
+			var arc = new Autodesk.AutoCAD.DatabaseServices.Arc(new Autodesk.AutoCAD.Geometry.Point3d(3, 4, 0), Autodesk.AutoCAD.Geometry.Vector3d.ZAxis, 5, 0, Math.PI / 2);
 
 			var back = Data.Arc.Factory(arc).ToAutoCAD();
 
-			Assert.Equal((3.0, 4.0, 5.0, 0.5, 2.0), (back.Center.X, back.Center.Y, back.Radius, back.StartAngle, back.EndAngle));
+			Assert.Equal((3.0, 4.0, 5.0, 0.0, Math.PI / 2), (back.Center.X, back.Center.Y, back.Radius, back.StartAngle, back.EndAngle));
+			Assert.Equal((8.0, 4.0, 3.0, 9.0), (Math.Round(back.StartPoint.X, 9), Math.Round(back.StartPoint.Y, 9), Math.Round(back.EndPoint.X, 9), Math.Round(back.EndPoint.Y, 9)));
 		}
 	}
 }
