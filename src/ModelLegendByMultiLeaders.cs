@@ -27,7 +27,7 @@ namespace MelteRio
             Layers.Clear();
 
             var doc = AcadApp.Core.Application.DocumentManager.MdiActiveDocument;
-            using (var db = doc.Database)
+            var db = doc.Database;
             using (var tr = db.TransactionManager.StartTransaction())
             using (var lt = tr.GetObject(db.LayerTableId, OpenMode.ForWrite) as LayerTable)
             {
@@ -92,7 +92,7 @@ namespace MelteRio
         public void Do()
         {
             var doc = AcadApp.Core.Application.DocumentManager.MdiActiveDocument;
-            using (var db = doc.Database)
+            var db = doc.Database;
             using (var tr = db.TransactionManager.StartTransaction())
             using (var layouts = tr.GetObject(db.LayoutDictionaryId, OpenMode.ForRead) as DBDictionary)
             {

@@ -37,12 +37,12 @@ namespace MelteRio
             // printing.
             selectedLayer = Application.GetSystemVariable("clayer")?.ToString();
             selectedLayout = LayoutManager.Current.CurrentLayout;
-            using (var db = doc.Database)
+            var db = doc.Database;
             using (var tr = db.TransactionManager.StartTransaction())
             using (var layouts = tr.GetObject(db.LayoutDictionaryId, OpenMode.ForWrite) as DBDictionary)
             using (var layerTable = tr.GetObject(db.LayerTableId, OpenMode.ForWrite) as LayerTable)
             {
-                // Frozen and hidden names are collected inside the layout loop, so each name is
+                // Frozen and off names are collected inside the layout loop, so each name is
                 // added once per paper layout; lookups only test membership, so repeats do not
                 // change the result.
                 foreach (var entry in layouts!)
@@ -54,7 +54,7 @@ namespace MelteRio
                     {
                         var layer = tr.GetObject(layerId, OpenMode.ForRead) as LayerTableRecord;
                         if (layer!.IsFrozen) frozenLayers!.Add(layer.Name);
-                        if (layer.IsHidden) hiddenLayers!.Add(layer.Name);
+                        if (layer.IsOff) hiddenLayers!.Add(layer.Name);
                         // Layers with an empty description belong to no group and never produce a
                         // print.
                         if (string.IsNullOrEmpty(layer.Description)) continue;
@@ -86,26 +86,32 @@ namespace MelteRio
             // 印刷先ディレクトリがなければ作る
             if (!Directory.Exists(this.Data.PrintDirectory)) Directory.CreateDirectory(this.Data.PrintDirectory);
 
-            // 一個ずつ印刷する
-            foreach (var print in AllPrints)
+            try
             {
-                // 対象外のものは飛ばす
-                if (this.Data.NoPrints.Any(noPrint => noPrint.Equals(print))) continue;
-                // Order matters: the layout must be current before layers are frozen and plotted,
-                // because PrintLayout plots whatever the current layout shows.
-                SelectLayout(print);
-                SetFrozen(print);
-                PrintLayout(print);
+                // 一個ずつ印刷する
+                foreach (var print in AllPrints)
+                {
+                    // 対象外のものは飛ばす
+                    if (this.Data.NoPrints.Any(noPrint => noPrint.Equals(print))) continue;
+                    // Order matters: the layout must be current before layers are frozen and plotted,
+                    // because PrintLayout plots whatever the current layout shows.
+                    SelectLayout(print);
+                    SetFrozen(print);
+                    PrintLayout(print);
+                }
             }
-            // Runs once after all prints, so the drawing keeps the last group's visibility until
-            // the loop ends.
-            Restore();
+            finally
+            {
+                // Runs once after all prints, or after a failed one, so the drawing keeps the last
+                // group's visibility until the loop ends.
+                Restore();
+            }
         }
 
         private static void SelectLayout(Print print)
         {
             var doc = Application.DocumentManager.MdiActiveDocument;
-            using (var db = doc.Database)
+            var db = doc.Database;
             using (var tr = db.TransactionManager.StartTransaction())
             using (var layouts = tr.GetObject(db.LayoutDictionaryId, OpenMode.ForWrite) as DBDictionary)
             {
@@ -123,12 +129,14 @@ namespace MelteRio
         private void PrintLayout(Print print)
         {
             var doc = Application.DocumentManager.MdiActiveDocument;
-            using (var db = doc.Database)
+            var db = doc.Database;
             using (var tr = db.TransactionManager.StartTransaction())
             {
                 // File name is "<layout> • <description>"; for example layout A1 and group Walls
-                // give "A1 • Walls" inside the print folder.
-                var path = Path.Combine(this.Data.PrintDirectory, $"{print.LayoutName} • {print.LayerDescription}");
+                // give "A1 • Walls" inside the print folder. Characters not allowed in a file name
+                // become "_", so "Walls/Doors" gives "A1 • Walls_Doors".
+                var fileName = string.Join("_", $"{print.LayoutName} • {print.LayerDescription}".Split(Path.GetInvalidFileNameChars()));
+                var path = Path.Combine(this.Data.PrintDirectory, fileName);
                 PlotInfo plotInfo = new()
                 {
                     Layout = LayoutManager.Current.GetLayoutId(print.LayoutName)
@@ -163,7 +171,7 @@ namespace MelteRio
         private static void SetFrozen(Print print)
         {
             var doc = Application.DocumentManager.MdiActiveDocument;
-            using (var db = doc.Database)
+            var db = doc.Database;
             using (var tr = db.TransactionManager.StartTransaction())
             using (var layerTable = tr.GetObject(db.LayerTableId, OpenMode.ForWrite) as LayerTable)
             {
@@ -182,12 +190,12 @@ namespace MelteRio
                     if (print.LayerDescription == layer.Description)
                     {
                         layer.IsFrozen = false;
-                        layer.IsHidden = false;
+                        layer.IsOff = false;
                     }
                     else
                     {
-                        // Other groups are only frozen, not hidden, so Restore can bring back
-                        // their earlier hidden state separately.
+                        // Other groups are only frozen, not turned off, so Restore can bring back
+                        // their earlier on/off state separately.
                         layer.IsFrozen = true;
                     }
                 }
@@ -198,7 +206,7 @@ namespace MelteRio
         private void Restore()
         {
             var doc = Application.DocumentManager.MdiActiveDocument;
-            using (var db = doc.Database)
+            var db = doc.Database;
             using (var tr = db.TransactionManager.StartTransaction())
             using (var layerTable = tr.GetObject(db.LayerTableId, OpenMode.ForWrite) as LayerTable)
             {
@@ -224,9 +232,9 @@ namespace MelteRio
                         }
                     }
                     bool hidden = hiddenLayers!.Any(l => l == layer!.Name);
-                    if (layer!.IsHidden != hidden)
+                    if (layer!.IsOff != hidden)
                     {
-                        layer.IsHidden = hidden;
+                        layer.IsOff = hidden;
                     }
                 }
                 tr.Commit();
@@ -244,10 +252,10 @@ namespace MelteRio
                 // was.
                 if (predicate(layer!))
                 {
-                    // A frozen or hidden layer is thawed and shown first, because it is about to
+                    // A frozen or off layer is thawed and turned on first, because it is about to
                     // become current.
                     layer!.IsFrozen = false;
-                    layer!.IsHidden = false;
+                    layer!.IsOff = false;
                     db.Clayer = layerId;
                     break;
                 }

@@ -46,13 +46,12 @@ namespace MelteRio
         bool updating;
         void Rebuild()
         {
+            // Guards against re-entry if a grid event fires while the view is refreshing; the
+            // finally block of the call that set the flag clears it, even after an error.
+            if (updating) return;
+            updating = true;
             try
             {
-                // Guards against re-entry if a grid event fires while the view is refreshing; the
-                // finally block always clears the flag, even after an error.
-                if (updating) return;
-                updating = true;
-
                 tbPrintDirectory.Text = model.Data.PrintDirectory;
                 // Printing is only allowed when there is at least one sheet/layer pair.
                 btOk.Enabled = model.AllPrints.Any();
@@ -185,7 +184,8 @@ namespace MelteRio
             try
             {
                 var index = e.RowIndex;
-                if (index > model.AllPrints.Count - 1) return;
+                // Header cells are formatted with row index -1 and keep their own colours.
+                if (index < 0 || index > model.AllPrints.Count - 1) return;
 
                 var print = model.AllPrints[e.RowIndex];
                 e.CellStyle.ForeColor = model.Data.NoPrints.Any(noPrint => noPrint.Equals(print)) ? Color.Gray : Color.White;

@@ -44,7 +44,7 @@ namespace MelteRio
 		private readonly Services.XMLSerializer serializer = new Services.XMLSerializer();
 		public FileCategory FileCategory { get; private set; }
 		public string FileName { get; private set; }
-		public bool IsFileSaved { get { return true; } }
+		public bool IsFileSaved { get; private set; }
 
 		private System.ComponentModel.IContainer components = null;
 		private FlowLayoutPanel pnOk;
@@ -209,7 +209,8 @@ namespace MelteRio
 		{
 			try
 			{
-				if (e.ColumnIndex != 0) return;
+				// A click on the column header gives row index -1 and opens nothing.
+				if (e.ColumnIndex != 0 || e.RowIndex < 0) return;
 				colorDialog.Color = model.Colors[e.RowIndex];
 				if (colorDialog.ShowDialog(this) != DialogResult.OK) return;
 				model.Colors[e.RowIndex] = colorDialog.Color;
@@ -344,6 +345,7 @@ namespace MelteRio
 		/// </summary>
 		public void SaveFile(string filePath)
 		{
+			IsFileSaved = false;
 			try
 			{
 				recentFile.Colors.Clear();
@@ -351,15 +353,16 @@ namespace MelteRio
 					recentFile.Colors.Add(color.ToArgb());
 				recentFile.Persents = model.Percents;
 				serializer.Save(filePath, recentFile);
+				IsFileSaved = true;
 			}
 			catch (Exception e)
 			{ MessageService.Error(e); }
 		}
 		public bool TrySaveFile(string filePath)
 		{
-			// SaveFile catches its own errors, so this always reports success.
+			// SaveFile shows its own errors; IsFileSaved tells whether the file was written.
 			SaveFile(filePath);
-			return true;
+			return IsFileSaved;
 		}
 		#endregion
 

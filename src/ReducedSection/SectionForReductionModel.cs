@@ -78,9 +78,9 @@ namespace MelteRio.ReducedSection
                 {
                     var btr = (BlockTableRecord)tr.GetObject(idBtr, OpenMode.ForRead);
                     // Each edited copy of a dynamic block gets an anonymous definition, so
-                    // references are matched against all anonymous ids of the named block. If
-                    // several definitions match, the last one wins.
-                    if (btr.IsDynamicBlock && btr.Name == Name) idCol = btr.GetAnonymousBlockIds();
+                    // references are matched against all anonymous ids of the named block and
+                    // the block itself. If several definitions match, the last one wins.
+                    if (btr.IsDynamicBlock && btr.Name == Name) { idCol = btr.GetAnonymousBlockIds(); idCol.Add(idBtr); }
                 }
 
 
@@ -94,14 +94,14 @@ namespace MelteRio.ReducedSection
                         foreach (ObjectId id in idCol)
                         {
                             // A reference is accepted if its own id is in the set, or if its
-                            // anonymous definition is. References to other blocks are skipped
-                            // silently.
+                            // definition, anonymous or not, is. References to other blocks are
+                            // skipped silently.
                             if (id.Compare(idSelected))
                             {
                                 flag = true;
                                 break;
                             }
-                            if (id.Equals(bref.AnonymousBlockTableRecord))
+                            if (id.Equals(bref.BlockTableRecord))
                             {
                                 flag = true;
                                 break;

@@ -56,8 +56,8 @@ namespace MelteRio.ReductionSection
 				return;
 			}
 
-			Sections.Clear();
 			Dispose();
+			Sections.Clear();
 
 			using (Transaction tr = doc.TransactionManager.StartTransaction())
 			{
@@ -274,9 +274,9 @@ namespace MelteRio.ReductionSection
 										if (result != 1) continue;
 										if (!p0.Contains(p1, ip)) continue;
 										if (!x0.Contains(x1, ip)) continue;
-										// Points already on the contour are skipped so no vertex
-										// is added twice.
-										if (contour.Any(p => p.Is(ip))) continue;
+										// Points already among the vertices are skipped so no
+										// vertex is added twice.
+										if (vertices.Any(p => p.Is(ip))) continue;
 										vertices.Add(ip);
 									}
 								}
@@ -346,8 +346,9 @@ namespace MelteRio.ReductionSection
 				if (!btr.IsDynamicBlock) continue;
 				if (btr.Name != blockName) continue;
 				// References to a dynamic block with changed parameters point to anonymous block
-				// records, so the reference is matched through those records.
+				// records, the others to the block itself, so the reference is matched through all.
 				anonIds = btr.GetAnonymousBlockIds();
+				anonIds.Add(btrId);
 				break;
 			}
 

@@ -1,7 +1,11 @@
 namespace MelteRio.Services
 {
 	using System;
+	using System.Collections.Generic;
 	using System.IO;
+	using System.Linq;
+	using System.Reflection;
+	using System.Runtime.Serialization;
 	using System.Runtime.Serialization.Formatters.Binary;
 
 	[Serializable]
@@ -33,9 +37,31 @@ namespace MelteRio.Services
 		{
 			using (FileStream stream = File.Open(filePath, FileMode.Open))
 			{
-				var formatter = new BinaryFormatter();
+				var formatter = new BinaryFormatter { Binder = new KnownTypesBinder(typeof(T)) };
 				return (T)formatter.Deserialize(stream);
 			}
+		}
+
+		/// <summary>Из файла читаются только тип T и типы его сериализуемых полей</summary>
+		private sealed class KnownTypesBinder : SerializationBinder
+		{
+			private readonly HashSet<Type> known = new HashSet<Type>();
+
+			public KnownTypesBinder(Type type) { Add(type); }
+
+			private void Add(Type type)
+			{
+				if (type == null || !known.Add(type)) return;
+				Add(type.GetElementType());
+				foreach (var argument in type.GetGenericArguments()) Add(argument);
+				for (var t = type; t != null; t = t.BaseType)
+					foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!field.IsNotSerialized) Add(field.FieldType);
+			}
+
+			public override Type BindToType(string assemblyName, string typeName) =>
+				known.FirstOrDefault(t => t.FullName == typeName && t.Assembly.FullName == assemblyName)
+				?? throw new SerializationException("Недопустимый тип в файле: " + typeName);
 		}
 	}
 }

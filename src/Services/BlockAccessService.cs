@@ -31,10 +31,14 @@ namespace MelteRio.Services
                 {
                     BlockTableRecord btr = (BlockTableRecord)trans.GetObject(btrID, OpenMode.ForRead);
 
-                    if (dynamicOnly && !btr.IsDynamicBlock) continue;
+                    // An anonymous copy is reached through the block it was made from.
+                    if (btr.IsAnonymous || (dynamicOnly && !btr.IsDynamicBlock)) continue;
                     if (!string.IsNullOrWhiteSpace(blockName) && btr.Name != blockName) continue;
 
                     ObjectIdCollection blocks = btr.GetAnonymousBlockIds();
+                    // References that point at the block itself (a static block, or a dynamic one
+                    // left as defined) are taken like those of an anonymous copy.
+                    if (btr.GetBlockReferenceIds(true, true).Count > 0) blocks.Add(btrID);
                     foreach (ObjectId id in blocks)
                     {
                         BlockTableRecord dBlock = (BlockTableRecord)trans.GetObject(id, OpenMode.ForRead);
@@ -93,9 +97,10 @@ namespace MelteRio.Services
                 {
                     BlockTableRecord btr = (BlockTableRecord)trans.GetObject(btrID, OpenMode.ForRead);
 
-                    if (dynamicOnly && !btr.IsDynamicBlock) continue;
+                    if (btr.IsAnonymous || (dynamicOnly && !btr.IsDynamicBlock)) continue;
 
                     ObjectIdCollection blocks = btr.GetAnonymousBlockIds();
+                    blocks.Add(btrID);
                     using (var collection = new ObjectIdCollection())
                     {
                         foreach (ObjectId id in blocks)

@@ -38,15 +38,14 @@ namespace MelteRio.Services
                         {
                             pointsEdge.Reverse();
                         }
-                        // Dropping index 0 assumes it repeats the previous end point. An edge
-                        // that yields no points makes GetRange throw, because the count
-                        // becomes -1.
+                        // Dropping index 0 assumes it repeats the previous end point.
                         points.AddRange(pointsEdge.GetRange(1, pointsEdge.Count - 1));
                     }
 
                     countours.Add(points);
                 }
             }
+            brep.Dispose();
 
             return countours;
         }
@@ -64,8 +63,7 @@ namespace MelteRio.Services
             {
                 if (item is Region r)
                 {
-                    // The nested region is disposed after use. Other exploded objects are left to
-                    // the caller.
+                    // The nested region is disposed after use, the other exploded objects at the end.
                     using (r)
                     {
                         var res = r.GetContour();
@@ -126,6 +124,7 @@ namespace MelteRio.Services
                 // The last open chain is always added, even when it holds a single piece.
                 countours.Add(points);
             }
+            foreach (DBObject item in objs) item.Dispose();
 
             return countours;
         }
@@ -221,9 +220,9 @@ namespace MelteRio.Services
             var doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
             using (var tr = doc.TransactionManager.StartTransaction())
             {
-                // The hatch owner is needed because the temporary polyline must be appended to the
-                // database before it is read.
-                var blockTable = tr.GetObject(hatch.OwnerId, OpenMode.ForRead) as BlockTableRecord;
+                // The hatch owner is opened for write because the temporary polyline must be
+                // appended to the database before it is read.
+                var blockTable = tr.GetObject(hatch.OwnerId, OpenMode.ForWrite) as BlockTableRecord;
                 if (blockTable == null) return d;
 
                 // 2D loop geometry lies in the hatch plane. Every Point3d(plane, …) lifts it back
@@ -397,12 +396,12 @@ namespace MelteRio.Services
             return d;
         }
         /// <summary>
-        /// Uses an arbitrary perpendicular as the reference vector while keeping the Arc angles,
-        /// which are measured from the plane's own X axis, so the result can sit rotated.
+        /// Measures the angles from the direction of the start point, so the sweep runs from 0 to
+        /// the arc's total angle.
         /// </summary>
         public static CircularArc3d ToArc3d(this Arc arc)
         {
-            var a = new CircularArc3d(arc.Center, arc.Normal, arc.Normal.GetPerpendicularVector(), arc.Radius, arc.StartAngle, arc.EndAngle);
+            var a = new CircularArc3d(arc.Center, arc.Normal, arc.Center.GetVectorTo(arc.StartPoint), arc.Radius, 0, arc.TotalAngle);
             return a;
         }
         /// <summary>
@@ -444,8 +443,8 @@ namespace MelteRio.Services
         }
 
         /// <summary>
-        /// Supported types are lines, segments, circular arcs and external curves, the last through
-        /// their native curve. Others return empty.
+        /// Lines, segments and circular arcs are read directly, external curves through their native
+        /// curve, and any other curve, such as an ellipse or a spline, through the entity made from it.
         /// </summary>
         public static List<Point3d> GetPoints(this Curve3d cv)
         {
@@ -469,6 +468,13 @@ namespace MelteRio.Services
             {
                 var gg = ext.NativeCurve.GetPoints();
                 points.AddRange(gg);
+            }
+            else if (cv != null)
+            {
+                using (var curve = Curve.CreateFromGeCurve(cv))
+                {
+                    points.AddRange(curve.GetPoints());
+                }
             }
             return points;
         }

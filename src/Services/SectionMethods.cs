@@ -65,9 +65,10 @@ namespace MelteRio.Services
 
 			double angle = section.GeometryParameters.AngleAxes * 180 / System.Math.PI;
 
-			List<List<Point3d>> cont = ContourService.GetContour(region);
+			List<List<Point3d>> cont = ContourService.GetContour(scaledRegion);
 			foreach (var c in cont)
-				section.Contours.Add(c.Select(p => new Point(p.X - center.X, p.Y - center.Y)).ToList());
+				section.Contours.Add(c.Select(p => new Point(p.X, p.Y)).ToList());
+			scaledRegion.Dispose();
 
 			return section;
 		}

@@ -129,7 +129,7 @@ namespace MelteRio.Triangulator
                     if (p1.Is(p2)) { continue; }
 
                     //Пересекаются ли две стороны горизонтально.
-                    if (t1.Y.Is(p1.Y) && (p1.Y.Is(p2.Y))) { i++; continue; }
+                    if (t1.Y.Is(p1.Y) && (p1.Y.Is(p2.Y))) { continue; }
 
                     //Поиск точки пересечения строк.
                     Point intersectionPoint = GeomService.GetIntersectionPoint(t1, t2, p1, p2, out int type);
@@ -141,9 +141,10 @@ namespace MelteRio.Triangulator
 
                         if (lineContains1 && lineContains2)
                         {
-                            // Crossings at the same point are counted once, so a ray through a
-                            // vertex shared by two edges adds one crossing rather than two.
-                            if (!interSectionPoints.Any(p => p.Is(intersectionPoint)))
+                            // An edge counts only when one end lies above the ray and the other
+                            // not, so a ray through a vertex adds one crossing where the contour
+                            // passes and none or two where it only touches and turns back.
+                            if ((p1.Y > t1.Y) != (p2.Y > t1.Y))
                             {
                                 interSectionPoints.Add(intersectionPoint);
                             }
@@ -152,7 +153,7 @@ namespace MelteRio.Triangulator
                 }
             }
 
-            // Ray-crossing rule: an odd number of distinct crossings means the start point is
+            // Ray-crossing rule: an odd number of crossings means the start point is
             // inside the contours. With no contour edges crossed the count is 0 and the point
             // counts as outside.
             if (interSectionPoints.Count % 2 == 0) return false;

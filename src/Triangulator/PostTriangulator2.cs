@@ -136,9 +136,10 @@ namespace MelteRio.Triangulator
                 var is2 = GeomService.Contains(p11, p12, intersectionPoint);
                 if (is1 && is2)
                 {
-                    // Equal points are stored once, so a ray through a vertex shared by two edges
-                    // counts as a single crossing.
-                    if (!intersectionPoints.Any(p => p.X.Is(intersectionPoint.X) && p.Y.Is(intersectionPoint.Y)))
+                    // An edge counts only when one end lies above the ray and the other not, so a
+                    // ray through a vertex adds one crossing where the outline passes and none or
+                    // two where it only touches and turns back.
+                    if ((p11.Y > t1.Y) != (p12.Y > t1.Y))
                     {
                         intersectionPoints.Add(intersectionPoint);
                     }
@@ -166,8 +167,9 @@ namespace MelteRio.Triangulator
                 var pp1 = new Point(p1.X, p1.Y);
                 var pp2 = new Point(p2.X, p2.Y);
 
-                // The triangle leaves the container even when no edge splits it. The same original
-                // triangle is tested against every edge, and any parts replace it in both lists.
+                // The triangle leaves the container even when no edge splits it. The first edge
+                // that splits it replaces it by its parts in both lists; the parts meet the other
+                // edges in the next round.
                 container.Triangles.RemoveAll(t => Equals(t, triangle));
                 if (TriangleSplitter.IsSplit(triangle, pp1, pp2, out var parts))
                 {
@@ -175,6 +177,7 @@ namespace MelteRio.Triangulator
                     this.Triangles.AddRange(parts);
 
                     container.Triangles.AddRange(parts);
+                    return;
                 }
             }
         }

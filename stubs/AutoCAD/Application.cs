@@ -141,7 +141,7 @@ namespace Autodesk.AutoCAD.PlottingServices
 
 	/// <summary>
 	/// Plots to file as the stand-in's driver: a text sheet at the exact file name, with the layout's name
-	/// and then one line (type and layer) per entity of the layout whose layer is not frozen.
+	/// and then one line (type and layer) per entity of the layout whose layer is neither frozen nor off.
 	/// </summary>
 	public class PlotEngine : IDisposable
 	{
@@ -167,9 +167,9 @@ namespace Autodesk.AutoCAD.PlottingServices
 			if (fileName == null) return;
 			var db = ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Database;
 			var layout = (Layout)db.Objects[info.Layout];
-			var frozen = db.Objects[db.LayerTableId].Owned.Select(id => (LayerTableRecord)db.Objects[id]).Where(l => l.IsFrozen).Select(l => l.Name).ToList();
+			var hidden = db.Objects[db.LayerTableId].Owned.Select(id => (LayerTableRecord)db.Objects[id]).Where(l => l.IsFrozen || l.IsOff).Select(l => l.Name).ToList();
 			var lines = db.Objects[layout.BlockTableRecordId].Owned.Select(id => (Entity)db.Objects[id])
-				.Where(e => !frozen.Contains(e.Layer)).Select(e => e.GetType().Name + " " + e.Layer);
+				.Where(e => !hidden.Contains(e.Layer)).Select(e => e.GetType().Name + " " + e.Layer);
 			File.WriteAllLines(fileName, new[] { layout.LayoutName }.Concat(lines));
 		}
 

@@ -99,18 +99,19 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
 		internal IEnumerable<Layout> Layouts => Objects[LayoutDictionaryId].Owned.Select(id => (Layout)Objects[id]);
 
-		/// <summary>The drawing belongs to its document; closing a reference to it destroys nothing.</summary>
-		public void Dispose() { }
+		/// <summary>Destroys the drawing; its document can no longer start a transaction on it.</summary>
+		public void Dispose() => IsDisposed = true;
+		public bool IsDisposed { get; private set; }
 	}
 
 	public class TransactionManager
 	{
 		private readonly Database database;
 		internal TransactionManager(Database database) { this.database = database; }
-		public Transaction StartTransaction() => new Transaction(database);
+		public Transaction StartTransaction() => database.IsDisposed ? throw new ObjectDisposedException(nameof(Database)) : new Transaction(database);
 	}
 
-	/// <summary>Objects opened for write are copied first; without Commit they get their copies back and new objects go.</summary>
+	/// <summary>Objects opened for write are copied first and write-enabled until the end; without Commit they get their copies back and new objects go.</summary>
 	public class Transaction : IDisposable
 	{
 		private readonly Database database;
@@ -126,6 +127,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		{
 			if (!database.Objects.TryGetValue(id, out var obj)) throw new Exception("eWasErased");
 			if (mode == OpenMode.ForWrite && !saved.ContainsKey(obj) && !created.Contains(obj)) saved[obj] = obj.Copy();
+			if (mode == OpenMode.ForWrite) obj.IsWriteEnabled = true;
 			return obj;
 		}
 
@@ -134,7 +136,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
 			if (add) created.Add(obj);
 		}
 
-		public void Commit() => ended = true;
+		public void Commit()
+		{
+			foreach (var obj in saved.Keys.Concat(created)) obj.IsWriteEnabled = false;
+			ended = true;
+		}
 
 		public void Abort()
 		{
@@ -153,6 +159,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		public ObjectId ObjectId { get; internal set; }
 		public ObjectId OwnerId { get; internal set; }
 		public Database Database { get; internal set; }
+		public bool IsWriteEnabled { get; internal set; }
 
 		internal object Copy() => MemberwiseClone();
 
@@ -187,7 +194,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 	{
 		public string Description { get; set; } = "";
 		public bool IsFrozen { get; set; }
-		public bool IsHidden { get; set; }
+		public bool IsOff { get; set; }
 	}
 
 	public class BlockTable : SymbolTable { }
@@ -201,17 +208,20 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
 		/// <summary>Settable here only: the stand-in has no block editor to give a block dynamic parameters.</summary>
 		public bool IsDynamicBlock { get; set; }
+		public bool IsAnonymous { get; private set; }
 
 		/// <summary>
-		/// Appends the entity to the drawing in this block. A reference to a dynamic block is pointed at a
-		/// new anonymous copy of its definition, as AutoCAD does once a dynamic property is set.
+		/// Appends the entity to the drawing in this block, which must be open for write. A reference to a
+		/// dynamic block is pointed at a new anonymous copy of its definition, as AutoCAD does once a dynamic
+		/// property is set.
 		/// </summary>
 		public ObjectId AppendEntity(Entity entity)
 		{
+			if (!IsWriteEnabled) throw new Exception("eNotOpenForWrite");
 			if (entity is BlockReference reference && Database.Objects[reference.BlockTableRecord] is BlockTableRecord block && block.IsDynamicBlock)
 			{
 				var blockTable = (BlockTable)Database.Objects[Database.BlockTableId];
-				reference.BlockTableRecord = blockTable.Add(new BlockTableRecord { Name = "*U" + ++anonymousCount });
+				reference.BlockTableRecord = blockTable.Add(new BlockTableRecord { Name = "*U" + ++anonymousCount, IsAnonymous = true });
 				block.anonymousBlocks.Add(reference.BlockTableRecord);
 			}
 			return Database.Add(entity, ObjectId);

@@ -26,6 +26,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
 		public virtual Point3d EndPoint => PointAt(EndParam);
 		internal virtual Point3d PointAt(double param) => throw new NotSupportedException();
 
+		/// <summary>The entity for a geometric curve: an ellipse for an elliptical arc.</summary>
+		public static Curve CreateFromGeCurve(Curve3d geCurve) => geCurve is EllipticalArc3d e
+			? new Ellipse(e.Center, e.MajorAxis.CrossProduct(e.MinorAxis), e.MajorAxis * e.MajorRadius, e.MinorRadius / e.MajorRadius, e.StartAngle, e.EndAngle)
+			: throw new NotSupportedException();
+
 		public virtual double GetDistanceAtParameter(double param)
 		{
 			var step = (param - StartParam) / Steps;
@@ -99,19 +104,22 @@ namespace Autodesk.AutoCAD.DatabaseServices
 	/// <summary>The point at parameter t is Center + MajorAxis·cos t + (normal × MajorAxis)·ratio·sin t.</summary>
 	public class Ellipse : Curve
 	{
-		private readonly Point3d center;
-		private readonly Vector3d majorAxis, minorAxis;
+		internal readonly Point3d Center;
+		internal readonly Vector3d MajorAxis, MinorAxis;
 
 		public Ellipse(Point3d center, Vector3d unitNormal, Vector3d majorAxis, double radiusRatio, double startAngle, double endAngle)
 		{
-			this.center = center;
-			this.majorAxis = majorAxis;
-			minorAxis = unitNormal.CrossProduct(majorAxis) * radiusRatio;
+			Center = center;
+			MajorAxis = majorAxis;
+			MinorAxis = unitNormal.GetNormal().CrossProduct(majorAxis) * radiusRatio;
 			StartParam = startAngle;
 			EndParam = endAngle;
 		}
 
-		internal override Point3d PointAt(double param) => center + majorAxis * Math.Cos(param) + minorAxis * Math.Sin(param);
+		internal override Point3d PointAt(double param) => Center + MajorAxis * Math.Cos(param) + MinorAxis * Math.Sin(param);
+
+		internal Ellipse TransformedBy(Matrix3d m) =>
+			new Ellipse(m.Apply(Center), MajorAxis.CrossProduct(MinorAxis), MajorAxis * m.Scale, MinorAxis.Length / MajorAxis.Length, StartParam, EndParam);
 	}
 
 	/// <summary>

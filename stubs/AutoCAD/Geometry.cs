@@ -214,6 +214,22 @@ namespace Autodesk.AutoCAD.Geometry
 		public double EndAngle { get; }
 	}
 
+	public class EllipticalArc3d : Curve3d
+	{
+		public EllipticalArc3d(Point3d center, Vector3d majorAxis, Vector3d minorAxis, double majorRadius, double minorRadius, double startAngle, double endAngle)
+		{
+			Center = center; MajorAxis = majorAxis; MinorAxis = minorAxis;
+			MajorRadius = majorRadius; MinorRadius = minorRadius; StartAngle = startAngle; EndAngle = endAngle;
+		}
+		public Point3d Center { get; }
+		public Vector3d MajorAxis { get; }
+		public Vector3d MinorAxis { get; }
+		public double MajorRadius { get; }
+		public double MinorRadius { get; }
+		public double StartAngle { get; }
+		public double EndAngle { get; }
+	}
+
 	public class ExternalCurve3d : Curve3d
 	{
 		public Curve3d NativeCurve { get; set; }

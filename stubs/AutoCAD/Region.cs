@@ -1,6 +1,6 @@
 // Stand-in for AutoCAD's regions (Autodesk.AutoCAD.DatabaseServices.Region) and their boundary
-// representation (Autodesk.AutoCAD.BoundaryRepresentation): a region is one closed loop of line and arc
-// edges in the XY plane; its area properties are integrated over that boundary.
+// representation (Autodesk.AutoCAD.BoundaryRepresentation): a region is one closed loop of line, arc and
+// ellipse edges in the XY plane; its area properties are integrated over that boundary.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,17 +10,21 @@ using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-	/// <summary>One edge of a loop from Start to End: straight when Radius is 0, else an arc about Center.</summary>
+	/// <summary>
+	/// One edge of a loop from Start to End: a piece of Ellipse when set (along its parameter when CounterClockwise),
+	/// else straight when Radius is 0, else an arc about Center.
+	/// </summary>
 	internal struct RegionEdge
 	{
 		public Point3d Start, End, Center;
 		public double Radius;
 		public bool CounterClockwise;
+		public Ellipse Ellipse;
 
-		public RegionEdge Reversed() => new RegionEdge { Start = End, End = Start, Center = Center, Radius = Radius, CounterClockwise = !CounterClockwise };
+		public RegionEdge Reversed() => new RegionEdge { Start = End, End = Start, Center = Center, Radius = Radius, CounterClockwise = !CounterClockwise, Ellipse = Ellipse };
 
 		public RegionEdge Transformed(Matrix3d m) =>
-			new RegionEdge { Start = m.Apply(Start), End = m.Apply(End), Center = m.Apply(Center), Radius = Radius * m.Scale, CounterClockwise = CounterClockwise };
+			new RegionEdge { Start = m.Apply(Start), End = m.Apply(End), Center = m.Apply(Center), Radius = Radius * m.Scale, CounterClockwise = CounterClockwise, Ellipse = Ellipse?.TransformedBy(m) };
 
 		/// <summary>The edge as a counter-clockwise arc (start, end angle), whichever way the loop runs.</summary>
 		public Arc ToArc() => CounterClockwise
@@ -29,9 +33,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
 		private double AngleOf(Point3d p) => Math.Atan2(p.Y - Center.Y, p.X - Center.X);
 
-		/// <summary>Points from Start to End: arcs every half degree and at each quarter of the circle.</summary>
+		/// <summary>Points from Start to End: ellipses every half degree of their parameter, arcs every half degree and at each quarter of the circle.</summary>
 		public IEnumerable<Point3d> Points()
 		{
+			if (Ellipse is Ellipse ellipse)
+			{
+				var (from, sweep) = (ellipse.StartParam, ellipse.EndParam - ellipse.StartParam);
+				var steps = (int)Math.Ceiling(sweep / (Math.PI / 360));
+				var points = Enumerable.Range(0, steps + 1).Select(i => ellipse.PointAt(from + sweep * i / steps));
+				return CounterClockwise ? points : points.Reverse();
+			}
 			if (Radius == 0) return new[] { Start, End };
 			var arc = ToArc();
 			var radius = Radius;
@@ -67,7 +78,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 	{
 		internal List<RegionEdge> Edges = new List<RegionEdge>();
 
-		/// <summary>One region for each closed loop that the lines, arcs and closed polylines make.</summary>
+		/// <summary>One region for each closed loop that the lines, arcs, ellipses and closed polylines make.</summary>
 		public static DBObjectCollection CreateFromCurves(DBObjectCollection curves)
 		{
 			var regions = new DBObjectCollection();
@@ -76,6 +87,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 			{
 				if (curve is Line line) free.Add(new RegionEdge { Start = line.StartPoint, End = line.EndPoint });
 				else if (curve is Arc arc) free.Add(new RegionEdge { Start = arc.StartPoint, End = arc.EndPoint, Center = arc.Center, Radius = arc.Radius, CounterClockwise = true });
+				else if (curve is Ellipse ellipse) free.Add(new RegionEdge { Start = ellipse.PointAt(ellipse.StartParam), End = ellipse.EndPoint, CounterClockwise = true, Ellipse = ellipse });
 				else if (curve is Polyline poly && poly.Closed) regions.Add(new Region { Edges = Enumerable.Range(0, poly.NumberOfVertices).Select(i => EdgeOf(poly, i)).ToList() });
 			}
 			while (free.Any())
@@ -107,10 +119,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
 			return new RegionEdge { Start = arc.StartPoint, End = arc.EndPoint, Center = arc.Center, Radius = arc.Radius, CounterClockwise = segment.Normal.Z > 0 };
 		}
 
-		/// <summary>The edges as lines and arcs, in loop order.</summary>
+		/// <summary>The edges as lines, arcs and ellipses, in loop order.</summary>
 		public void Explode(DBObjectCollection entitySet)
 		{
-			foreach (var e in Edges) entitySet.Add(e.Radius == 0 ? new Line(e.Start, e.End) : (Entity)e.ToArc());
+			foreach (var e in Edges) entitySet.Add(e.Ellipse ?? (e.Radius == 0 ? new Line(e.Start, e.End) : (Entity)e.ToArc()));
 		}
 
 		internal List<Point3d> Outline() => Edges.SelectMany(e => e.Points().Skip(1)).ToList();
@@ -168,10 +180,11 @@ namespace Autodesk.AutoCAD.BoundaryRepresentation
 {
 	using Autodesk.AutoCAD.DatabaseServices;
 
-	public class Brep
+	public class Brep : IDisposable
 	{
 		public Brep(Entity entity) { Faces = new[] { new Face(((Region)entity).Edges) }; }
 		public IEnumerable<Face> Faces { get; }
+		public void Dispose() { }
 	}
 
 	public class Face
@@ -194,6 +207,11 @@ namespace Autodesk.AutoCAD.BoundaryRepresentation
 	{
 		internal Edge(RegionEdge e)
 		{
+			if (e.Ellipse is Ellipse el)
+			{
+				Curve = new EllipticalArc3d(el.Center, el.MajorAxis.GetNormal(), el.MinorAxis.GetNormal(), el.MajorAxis.Length, el.MinorAxis.Length, el.StartParam, el.EndParam);
+				return;
+			}
 			if (e.Radius == 0) { Curve = new LineSegment3d(e.Start, e.End); return; }
 			var arc = e.ToArc();
 			Curve = new CircularArc3d(arc.Center, Vector3d.ZAxis, Vector3d.XAxis, arc.Radius, arc.StartAngle, arc.StartAngle + arc.TotalAngle);

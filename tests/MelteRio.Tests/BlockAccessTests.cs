@@ -12,7 +12,7 @@ namespace MelteRio.Tests
 	{
 		private const string Zone = "-Зона редукции";
 
-		/// <summary>Two references of the dynamic block "-Зона редукции" and one of the dynamic block "Другой".</summary>
+		/// <summary>Two references of the dynamic block "-Зона редукции" and one of the static block "Другой".</summary>
 		private static List<ObjectId> Sample()
 		{
 			var db = Drawing.Open().Database;
@@ -25,7 +25,7 @@ namespace MelteRio.Tests
 				{
 					if (!table.Has(block))
 					{
-						var definition = new BlockTableRecord { Name = block, IsDynamicBlock = true };
+						var definition = new BlockTableRecord { Name = block, IsDynamicBlock = block == Zone };
 						table.Add(definition);
 						tr.AddNewlyCreatedDBObject(definition, true);
 					}
@@ -56,7 +56,7 @@ namespace MelteRio.Tests
 		}
 
 		[Fact]
-		public void AllBlocksReachEveryReferenceOfEachDynamicBlockOnce()
+		public void AllBlocksReachEveryReferenceOfEachBlockOnce()
 		{
 			var references = Sample();
 			var byAnonymousCopy = new List<(string, ObjectId)>();
@@ -65,7 +65,7 @@ namespace MelteRio.Tests
 			AllBlocksAccessor blocks = (block, ids) => byBlock.AddRange(ids.Select(id => (block.Name, id)));
 
 			copies.AccessAllBlocks();
-			blocks.Access(dynamicOnly: true);
+			blocks.Access();
 
 			var expected = new[] { (Zone, references[0]), (Zone, references[1]), ("Другой", references[2]) };
 			Assert.Equal(expected.OrderBy(e => e.Item2.GetHashCode()), byAnonymousCopy.OrderBy(e => e.Item2.GetHashCode()));

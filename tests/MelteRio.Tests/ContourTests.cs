@@ -117,6 +117,9 @@ namespace MelteRio.Tests
 			var region = Region(new Line(At(0, 0), At(0, 10)), new Line(At(0, 10), At(20, 10)),
 				new Arc(At(20, 5), Vector3d.ZAxis, 5, -Math.PI / 2, Math.PI / 2), new Line(At(20, 0), At(0, 0)));
 			AssertOutline(region.GetContour2().Single(), 200 + Math.PI * 12.5, (0, 10), (20, 10), (20, 0), (0, 0));
+			var oval = Region(new Ellipse(At(5, 5), Vector3d.ZAxis, new Vector3d(4, 0, 0), 0.5, 0, 2 * Math.PI)).GetContour2().Single();
+			Assert.Equal((9.0, 5.0), Round(oval).Last());
+			Assert.Equal(Math.PI * 8, Area(oval), 1.0);
 		}
 	}
 }

@@ -28,12 +28,12 @@ namespace MelteRio.Tests
 
 		private static Database Db => Application.DocumentManager.MdiActiveDocument.Database;
 
-		public static ObjectId AddLayer(string name, string description = "", bool frozen = false, bool hidden = false)
+		public static ObjectId AddLayer(string name, string description = "", bool frozen = false, bool off = false)
 		{
 			using (var tr = Db.TransactionManager.StartTransaction())
 			{
 				var table = (LayerTable)tr.GetObject(Db.LayerTableId, OpenMode.ForWrite);
-				var layer = new LayerTableRecord { Name = name, Description = description, IsFrozen = frozen, IsHidden = hidden };
+				var layer = new LayerTableRecord { Name = name, Description = description, IsFrozen = frozen, IsOff = off };
 				var id = table.Add(layer);
 				tr.AddNewlyCreatedDBObject(layer, true);
 				tr.Commit();

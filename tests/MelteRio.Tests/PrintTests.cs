@@ -12,13 +12,13 @@ namespace MelteRio.Tests
 	{
 		private static string folder;
 
-		/// <summary>Two paper layouts; "Архитектура" shared by two layers, "Окна" frozen and "Кабели" hidden beforehand.</summary>
+		/// <summary>Two paper layouts; "Архитектура" shared by two layers, "Окна" frozen and off and "Кабели" (of "Электрика/Связь") off beforehand.</summary>
 		private static Database Sample()
 		{
 			var db = Drawing.Open().Database;
 			Drawing.AddLayer("Стены", "Архитектура");
-			Drawing.AddLayer("Окна", "Архитектура", frozen: true);
-			Drawing.AddLayer("Кабели", "Электрика", hidden: true);
+			Drawing.AddLayer("Окна", "Архитектура", frozen: true, off: true);
+			Drawing.AddLayer("Кабели", "Электрика/Связь", off: true);
 			db.Clayer = Drawing.AddLayer("Рамка");
 			foreach (var layout in new[] { "Layout1", "Лист2" })
 				foreach (var layer in new[] { "Стены", "Окна", "Кабели", "Рамка" })
@@ -43,15 +43,15 @@ namespace MelteRio.Tests
 
 			model.Print();
 
-			Assert.Equal(new[] { "Layout1 • Архитектура", "Layout1 • Электрика", "Лист2 • Архитектура", "Лист2 • Электрика" },
+			Assert.Equal(new[] { "Layout1 • Архитектура", "Layout1 • Электрика_Связь", "Лист2 • Архитектура", "Лист2 • Электрика_Связь" },
 				Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f));
 			Assert.Equal(new[] { "Layout1", "Line Стены", "Line Окна", "Line Рамка" }, File.ReadAllLines(Path.Combine(folder, "Layout1 • Архитектура")));
-			Assert.Equal(new[] { "Лист2", "Line Кабели", "Line Рамка" }, File.ReadAllLines(Path.Combine(folder, "Лист2 • Электрика")));
+			Assert.Equal(new[] { "Лист2", "Line Кабели", "Line Рамка" }, File.ReadAllLines(Path.Combine(folder, "Лист2 • Электрика_Связь")));
 
 			Assert.Equal("Лист2", LayoutManager.Current.CurrentLayout);
 			Assert.Equal("Рамка", Application.GetSystemVariable("clayer"));
 			Assert.Equal(new[] { false, true, false }, new[] { "Стены", "Окна", "Кабели" }.Select(n => Layer(db, n).IsFrozen));
-			Assert.Equal(new[] { false, false, true }, new[] { "Стены", "Окна", "Кабели" }.Select(n => Layer(db, n).IsHidden));
+			Assert.Equal(new[] { false, true, true }, new[] { "Стены", "Окна", "Кабели" }.Select(n => Layer(db, n).IsOff));
 		}
 
 		[Fact]

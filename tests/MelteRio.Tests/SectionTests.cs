@@ -31,6 +31,11 @@ namespace MelteRio.Tests
 			Assert.Equal(0, g.AngleAxes, 6);
 			Assert.Equal(new[] { (-50.0, -100.0), (50, -100), (50, 100), (-50, 100), (-50, -100) },
 				section.Contours.Single().Select(p => (Math.Round(p.X, 9), Math.Round(p.Y, 9))));
+
+			var doubled = Outline((1000, 500), (1100, 500), (1100, 700), (1000, 700)).GetSection(2);
+			Assert.Equal(80000, doubled.GeometryParameters.A, 6);
+			Assert.Equal(new[] { (-100.0, -200.0), (100, -200), (100, 200), (-100, 200), (-100, -200) },
+				doubled.Contours.Single().Select(p => (Math.Round(p.X, 9), Math.Round(p.Y, 9))));
 		}
 
 		[Fact]

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using MelteRio.Geometry;
 using MelteRio.Services;
 using Xunit;
@@ -43,6 +45,16 @@ namespace MelteRio.Tests
 			AssertSame(Sample(), serializer.LoadFromAppData<Section>(name));
 			Assert.False(serializer.AppDataFileExists(name + ".нет"));
 			Assert.ThrowsAny<IOException>(() => serializer.Load<Section>(path + ".нет"));
+		}
+
+		[Fact]
+		public void BinaryFileOfAnotherTypeIsRefusedBeforeItIsRead()
+		{
+			var path = Path.Combine(Drawing.Folder, Guid.NewGuid().ToString());
+			Directory.CreateDirectory(Drawing.Folder);
+			new BinarySerializer().Save(path, new List<string> { "не сечение" });
+
+			Assert.Throws<SerializationException>(() => new BinarySerializer().Load<Section>(path));
 		}
 
 		[Fact]

@@ -23,6 +23,10 @@ namespace MelteRio.Tests
 			var result = new PostTriangulator(hull, new List<List<Point>> { l });
 
 			Assert.Equal(64, result.Triangles.Sum(t => t.Area), 6);
+
+			// The ray from (2, 5) touches the notch's tip (6, 5) and turns back: the triangle stays.
+			var notched = Contour((0, 0), (10, 0), (10, 10), (7, 10), (6, 5), (5, 10), (0, 10));
+			Assert.Equal(3, new PostTriangulator(new[] { T((1, 4), (3, 4), (2, 7)) }, new List<List<Point>> { notched }).Triangles.Sum(t => t.Area), 6);
 		}
 
 		[Fact]
@@ -51,6 +55,11 @@ namespace MelteRio.Tests
 
 			Assert.Equal(96, result.Triangles.Sum(t => t.Area), 6);
 			Assert.DoesNotContain(result.Triangles, t => t.Center.X > 4 && t.Center.X < 6 && t.Center.Y > 4 && t.Center.Y < 6);
+
+			// A triangle across the bottom and right edges is split once, then its parts: none overlap.
+			var crossing = new PostTriangulator2(new[] { T((7, 1), (12, -4), (12, 6)) }, new[] { Outline(o0, o1, o2, o3), Outline(i0, i1, i2, i3) }).Triangles;
+			Assert.NotEmpty(crossing);
+			Assert.DoesNotContain(crossing, a => crossing.Any(b => !Equals(a, b) && b.Contains(a.Center)));
 		}
 	}
 }
